@@ -143,6 +143,8 @@ public class MenuControl : MonoBehaviour
 
 	private string localVersion = "1.0.2";
 
+	[SerializeField] private string _activationServer = "http://203.0.113.15";
+
 	#endregion
 
 	#region Properties
@@ -290,7 +292,7 @@ public class MenuControl : MonoBehaviour
 			return;
 		}
 		
-		switch (CurrentPanel.BackView)
+		switch (CurrentPanel == _optionsPanel ? EMenuCurrentView.MENU_SETTINGS : CurrentPanel == _creditsPanel ? EMenuCurrentView.MENU_CREDITS : CurrentPanel.BackView)
 		{
 			case EMenuCurrentView.NONE:
 				if (_endAction != EMenuEndAction.EXIT_GAME)
@@ -1534,7 +1536,7 @@ public class MenuControl : MonoBehaviour
 
     public int SendActivation()
     {
-        string url = "http://203.0.113.15/wk/e2wcdkey/public/index.php/code/code/checkyz";
+        string url = _activationServer + "/wk/e2wcdkey/public/index.php/code/code/checkyz";
         Encoding encoding = Encoding.GetEncoding("utf-8");
         IDictionary<string, string> dic = new Dictionary<string, string>();
         dic.Add("key", activationInput.text);
@@ -1612,7 +1614,7 @@ public class MenuControl : MonoBehaviour
 
         string prKey =  "YOUR_SIGN_KEY" +code;
         string sign = GetMD5WithString(prKey);
-        string url = "http://203.0.113.15/wk/e2wcdkey/public/index.php/createcdkey/index/use_key";
+        string url = _activationServer + "/wk/e2wcdkey/public/index.php/createcdkey/index/use_key";
         string sku = "YOUR_APP_ID";
         WWWForm form = new WWWForm();
         form.AddField("appid", sku);

@@ -1,0 +1,6 @@
+namespace Assets.GUI.MainMenu
+{
+	public class RatePanel : MenuPanel
+	{
+	}
+}

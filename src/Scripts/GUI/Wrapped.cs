@@ -1,0 +1,8 @@
+using UnityEngine.UI;
+
+namespace Assets.Scripts.GUI
+{
+	public class Wrapped : Text
+	{
+	}
+}
