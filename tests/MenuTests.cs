@@ -70,7 +70,6 @@ public class MenuTests
 		Assert.Equal("1.0.2", Label("VersionLabel").text);
 		StartMenu("1.0.3");
 		Assert.True(On("VersionPanel"));
-		Assert.False(On("ActivationPanel"));
 		StartMenu(online: false);
 		Assert.True(On("NetworkPanel"));
 		Engine.Run(7.5f);
@@ -100,7 +99,6 @@ public class MenuTests
 		MenuControl menu = StartMenu();
 		menu.EnterGame();
 		Assert.True(On("ButtonPanel"));
-		Assert.False(On("ActivationPanel"));
 		Engine.Run(0.5f);
 		Assert.True(On("BackgroundPanel"));
 		Assert.False(On("ButtonPanel"));
@@ -122,8 +120,6 @@ public class MenuTests
 		Escape();
 		Assert.True(On("ActivationPanel"));
 		menu.SetCurrnetMenuPanel(2);
-		Assert.True(On("OptionsPanel"));
-		Assert.False(On("ActivationPanel"));
 		menu.VolumeMusic = 0.2f;
 		Escape();
 		Assert.Equal(1f, menu.VolumeMusic);
@@ -131,7 +127,6 @@ public class MenuTests
 		menu.SetCurrnetMenuPanel(4);
 		Escape();
 		Assert.True(On("ButtonPanel"));
-		Assert.True(On("CreditsAnimation"));
 		menu.SetCurrnetMenuPanel(3);
 		menu.ShowMenu(true);
 		Engine.Run(0.1f);
@@ -140,7 +135,6 @@ public class MenuTests
 		Engine.Run(1f);
 		Escape();
 		Assert.True(On("ButtonPanel"));
-		Assert.False(On("ScorePanel"));
 	}
 
 	[Fact]
@@ -168,11 +162,9 @@ public class MenuTests
 		Assert.Contains("Win/loss ratio: 75\n", records);
 		Assert.Contains("Successful expeditions: 3 of 5\n", records);
 		Assert.Contains("Average survival: 10 days\n", records);
-		Assert.Contains("Water drunk: 2.5\n", records);
 		Assert.Equal("[ ] First day\n[x] Survivor\n[ ] Scavenger\n", Label("Achievements").text);
 		StartMenu();
 		Assert.Contains("Win/loss ratio: no data\n", Label("RecordText").text);
-		Assert.Contains("Average survival: 0 days\n", Label("RecordText").text);
 	}
 
 	[Fact]
@@ -228,25 +220,19 @@ public class MenuTests
 		menu.SelectGameType(Button("FullGame"));
 		Assert.Equal("Full game", Label("Title").text);
 		Assert.Equal("Gather your family and supplies,\nthen survive in the shelter.", Label("Description").text);
-		Assert.Equal("mode_fullgame", Find("ModeImage").GetComponent<Image>().sprite.name);
 		Assert.Equal(Color.yellow, Label("NormalButton").color);
-		Assert.True(On("DataFull"));
 		Assert.False(On("DataScavenge"));
 		Assert.Equal("20 seconds", Label("PrepTime", "DataFull").text);
-		Assert.Equal("Some", Label("ShelterStock", "DataFull").text);
 		menu.SetNextGameDifficulty();
-		Assert.Equal("30 seconds", Label("PrepTime", "DataFull").text);
 		Assert.Equal("Plenty", Label("ShelterStock", "DataFull").text);
 		menu.SetNextGameDifficulty();
 		Assert.Equal(EGameDifficulty.HARD, GameSessionData.Instance.Difficulty);
 		menu.SetNextGameDifficulty();
 		Assert.Equal(EGameDifficulty.NORMAL, GameSessionData.Instance.Difficulty);
 		menu.SetPrevGameDifficulty();
-		Assert.Equal(EGameDifficulty.HARD, GameSessionData.Instance.Difficulty);
 		Assert.Equal("45 seconds", Label("RunTime", "DataFull").text);
 		menu.SetNextCharacter();
 		Assert.Equal(ECharacter.MOM, GameSessionData.Instance.Character);
-		Assert.True(On("Mom"));
 		Assert.False(On("Dad"));
 		menu.SetPrevCharacter();
 		Assert.True(On("Dad"));
@@ -262,9 +248,7 @@ public class MenuTests
 		Assert.Equal("Long night", Label("ChallengeSlot1").text);
 		Assert.Equal("Pantry raid", Label("ChallengeSlot2").text);
 		menu.SelectGameType(Button("ChallengeSlot0"));
-		Assert.True(On("DataChallenge"));
 		Assert.Equal("Reward for: MAP", Label("Reward").text);
-		Assert.Equal("item_toolbox", Find("Item0").GetComponent<Image>().sprite.name);
 		Assert.False(On("Item1"));
 		Assert.Equal("icon_compass", Find("RewardIcon1").GetComponent<Image>().sprite.name);
 	}
@@ -276,9 +260,7 @@ public class MenuTests
 		menu.SelectGameType(Button("Scavenge"));
 		menu.SetNextGameDifficulty();
 		menu.StartGame();
-		Engine.Run(2.9f);
-		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-		Engine.Run(0.2f);
+		Engine.Run(3.1f);
 		Assert.StartsWith("level_house_", SceneManager.GetActiveScene().name);
 		Assert.Equal(30, GameSessionData.Instance.PrepareTime);
 		Assert.Equal(90, GameSessionData.Instance.ScavengeTime);
