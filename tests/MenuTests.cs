@@ -354,4 +354,14 @@ public class MenuTests
 		Assert.Contains("Social: leaderboard view opened", _console.ToString());
 		Assert.Contains("plays Sounds/MenuSelectMinor", _console.ToString());
 	}
+
+	[Fact]
+	public void LinksOpenTheStorePages()
+	{
+		MenuControl menu = StartMenu();
+		menu.OpenUrl();
+		menu.OpenNewVersion();
+		Assert.Contains("Application.OpenURL https://m.gamestore.example/article/893610.html", _console.ToString());
+		Assert.Contains("Application.OpenURL https://www.gamestore.example/a/114706.htm", _console.ToString());
+	}
 }
