@@ -207,12 +207,12 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 
-		public Color(float r, float g, float b, float a = 1f)
+		public Color(float r, float g, float b)
 		{
 			this.r = r;
 			this.g = g;
 			this.b = b;
-			this.a = a;
+			a = 1f;
 		}
 
 		public static Color white
