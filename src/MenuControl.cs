@@ -769,7 +769,7 @@ public class MenuControl : MonoBehaviour
 		
 		_difficultyPanel.DifficultyDataPanelScavengeChallenge.SetChallenge(itemsToShow,
 			string.Format(Settings.Data.LocalizationManager.GetValue(translate),
-				Settings.Data.LocalizationManager.GetValue(unlocks[0].Name).ToUpper()), iconNames);
+				unlocks != null && unlocks.Length > 0 ? Settings.Data.LocalizationManager.GetValue(unlocks[0].Name).ToUpper() : string.Empty), iconNames);
 	}
 
 	public void SetNextCharacter()

@@ -251,6 +251,10 @@ public class MenuTests
 		Assert.Equal("Reward for: MAP", Label("Reward").text);
 		Assert.False(On("Item1"));
 		Assert.Equal("icon_compass", Find("RewardIcon1").GetComponent<Image>().sprite.name);
+		Button("ChallengeSlot2").GameSetup.RewardId = "reward_none";
+		menu.SelectGameType(Button("ChallengeSlot2"));
+		Assert.Equal("Reward: ", Label("Reward").text);
+		Assert.False(On("RewardIcon0"));
 	}
 
 	[Fact]
