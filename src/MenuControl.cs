@@ -95,7 +95,7 @@ public class MenuControl : MonoBehaviour
 	#region Inspector
 
 	[SerializeField] private string _gameLevel = string.Empty;
-	private MenuControl.EMenuEndAction _endAction;
+	private EMenuEndAction _endAction;
 	Dictionary<EGameType, GameSetup[]> _setups = new Dictionary<EGameType, GameSetup[]>();
 	[SerializeField] private GameSetupByType[] SetupsToLoad;
 	[SerializeField] private List<Image> _decors;
@@ -460,7 +460,7 @@ public class MenuControl : MonoBehaviour
 			return Settings.Data.LocalizationManager.GetValue("menu_score_ratio_no_data");
 		}
 
-		var calc = (float)val1 / total;
+		var calc = val1 / total;
 		return (calc * 100).ToString("0.");
 	}
 
