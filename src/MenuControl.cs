@@ -265,12 +265,6 @@ public class MenuControl : MonoBehaviour
 			_forceReload = false;
 			StartCoroutine(ReloadMenuDelayed());
 		}
-		
-		if (_forceReload)
-		{
-			_forceReload = false;
-			StartCoroutine(ReloadMenuDelayed());
-		}
 
 		CheckBackButtton(Input.GetKeyDown(KeyCode.Escape));
 	}
@@ -1169,7 +1163,6 @@ public class MenuControl : MonoBehaviour
 
 	void InitializeChallengeSurvivalGame()
 	{
-		SDifficultyData diffData = GameSessionData.Instance.GetCurrentDifficulty();
 		GameSessionData.Instance.SetSurvivalData(false, true, 0, 0, 0, 0);
 
 		InitializeGame(EGameType.CHALLENGE_SURVIVAL);
