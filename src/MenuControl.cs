@@ -1512,14 +1512,14 @@ public class MenuControl : MonoBehaviour
 		if (invokeLock)
 		{
 			SetPreviousPanel();
-			Invoke("func", 0.5f);
+			Invoke("ShowBackgroundPanel", 0.5f);
 			invokeLock = false;
 		}
 	}
 
-	private void func()
+	private void ShowBackgroundPanel()
 	{
-		SetCurrnetMenuPanel(10);
+		SetCurrnetMenuPanel(EMenuCurrentView.MENU_BACKGROUND);
 	}
 
 	public void OpenNewVersion()
